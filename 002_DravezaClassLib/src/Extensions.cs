@@ -281,7 +281,7 @@ public static class Extensions
         string exten = System.IO.Path.GetExtension(Path?.ToLower());
         return Extensions.FirstOrDefault(x => x == exten) != null;
     }
-    public static decimal MinMaxNumber(decimal num, decimal min = 0, decimal max = Decimal.MaxValue)
+    public static decimal MinMaxNumber(this decimal num, decimal min = 0, decimal max = Decimal.MaxValue)
     {
         return num > max ? max : (num < min ? min : num);
     }

@@ -110,6 +110,14 @@ public static class HttpHelper
         return await ReadResult<T>(await Send(HttpMethod.Post, url, () => new StringContent(JsonConvert.SerializeObject(contentValue), Encoding.UTF8, "application/json")));
     }
 
+    /// <summary>
+    /// A POST with no body, for calls whose values all travel in the query string.
+    /// </summary>
+    public static async Task<T> Post<T>(string url)
+    {
+        return await ReadResult<T>(await Send(HttpMethod.Post, url, null));
+    }
+
     public static async Task<T> Post<T>(string url, object contentValue, List<PostFilesModel> postFilesModels)
     {
         return await ReadResult<T>(await Send(HttpMethod.Post, url, () => BuildMultipart(contentValue, postFilesModels)));

@@ -1,6 +1,4 @@
-using Api.Models.Auth;
 using Api.Models.Models;
-using Api.Models.Models.Social;
 using System;
 using System.Collections.Generic;
 

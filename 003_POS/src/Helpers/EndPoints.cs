@@ -381,7 +381,7 @@ namespace POS.Helpers
         /// <summary>
         /// A null Kitchen produces an empty "Kitchen=" parameter.
         /// </summary>
-        public static async Task<OrderModel> OrderPrint(string Lang, Guid Id, bool? Kitchen) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/Print?Lang={Lang}&Id={Id}&Kitchen={Kitchen}"));
+        public static async Task<OrderModel> OrderPrint(string Lang, Guid Id, bool? Kitchen = null) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/Print?Lang={Lang}&Id={Id}&Kitchen={Kitchen}"));
 
         public static async Task<OrderModel> OrderClose(string Lang, Guid Id, dynamic ob) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/Close?Lang={Lang}&Id={Id}", ob));
 
@@ -398,9 +398,9 @@ namespace POS.Helpers
         /// A null DriverId or AddressId is sent as an empty parameter, which the server receives as
         /// no value.
         /// </summary>
-        public static async Task<OrderModel> OrderAddDriver(string Lang, Guid Id, Guid? DriverId) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddDriver?Lang={Lang}&Id={Id}&DriverId={DriverId}"));
+        public static async Task<OrderModel> OrderAddDriver(string Lang, Guid Id, Guid? DriverId = null) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddDriver?Lang={Lang}&Id={Id}&DriverId={DriverId}"));
 
-        public static async Task<OrderModel> OrderAddAddress(string Lang, Guid Id, Guid? AddressId) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddAddress?Lang={Lang}&Id={Id}&AddressId={AddressId}"));
+        public static async Task<OrderModel> OrderAddAddress(string Lang, Guid Id, Guid? AddressId = null) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddAddress?Lang={Lang}&Id={Id}&AddressId={AddressId}"));
 
         public static async Task<OrderModel> OrderProductAdd(string Lang, Guid OrderId, Guid ProductId) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"OrderProducts/Add?Lang={Lang}&OrderId={OrderId}&ProductId={ProductId}"));
 

@@ -1,0 +1,7 @@
+// Stand-in for MahApps.Metro's MetroDialogColorScheme.
+namespace MahApps.Metro.Controls.Dialogs;
+
+public enum MetroDialogColorScheme
+{
+    Theme
+}
