@@ -26,9 +26,9 @@ public static class Extentions
         using PdfiumBitmap bitmap = new(bitmapWeight, bitmapHeight, true);
         page.Render(bitmap, PageOrientations.Normal, RenderingFlags.LcdText);
         MemoryStream stream = new();
-        // The stream is left positioned at its end after the copy, so readers must seek to zero
-        // first.
         bitmap.AsBmpStream(dpi, dpi).CopyTo(stream);
+        // Rewound after the copy, so readers start at the beginning of the image.
+        stream.Position = 0;
         return stream;
     }
     /// <summary>

@@ -46,8 +46,9 @@ namespace POS.ViewModels
                 // charged. That case falls to the catch below as a device error.
                 await ws.ConnectAsync(new Uri(MadaDeviceUrl), cts.Token);
 
-                // send request
-                string json = JsonSerializer.Serialize(madaObj);
+                // send request; the tuple's elements are fields, so fields are included and the
+                // device receives Item1 "SALE" through Item6 the amount
+                string json = JsonSerializer.Serialize(madaObj, new JsonSerializerOptions { IncludeFields = true });
                 // The request goes out as one complete UTF-8 text message. The end-of-message flag
                 // is set in the call below, so the device never sees a partial request.
                 var bytes = System.Text.Encoding.UTF8.GetBytes(json);
