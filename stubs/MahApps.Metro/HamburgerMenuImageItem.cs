@@ -1,9 +1,6 @@
-// Stand-in for MahApps.Metro's HamburgerMenuImageItem: a menu entry with an image.
-using System.Windows.Media;
-
+// Stand-in for MahApps.Metro's HamburgerMenuImageItem: a menu entry shown with the image template.
 namespace MahApps.Metro.Controls;
 
 public class HamburgerMenuImageItem : HamburgerMenuItem
 {
-    public ImageSource Thumbnail { get; set; }
 }
