@@ -14,7 +14,7 @@ public class ApiModelsTests
     [InlineData("""{"OrderNumberSize":4}""", 8)]
     [InlineData("""{"OrderNumberSize":60}""", 48)]
     [InlineData("""{"OrderNumberSize":30,"Template":"modern"}""", 30)]
-    public void ReceiptTemplateParse_FallsBackToDefaultsAndClampsTheNumberSize(string json, int size)
+    public void ReceiptTemplateParse_FallsBackToDefaultsAndClampsTheNumberSize(string? json, int size)
     {
         ReceiptTemplateModel model = ReceiptTemplateModel.Parse(json);
 
