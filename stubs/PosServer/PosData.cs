@@ -387,12 +387,11 @@ public class PosData
     public ResponseModel OrderById(Guid id) => WithOrder(id, state => Reply(state));
 
     /// <summary>
-    /// A Hall order on a free table, numbered after the store's last one; a period must be open.
+    /// A Hall order on a free table, numbered after the store's last one.
     /// </summary>
     public ResponseModel AddOrder(Guid userId, Guid boardId)
     {
         if (User(userId) == null) return Fail("Unknown user");
-        if (OpenPeriod() == null) return Fail("Open a period first");
         return WithFreeBoard(boardId, board =>
         {
             OrderState state = NewOrder(MainKind.Hall, userId, online: false);
