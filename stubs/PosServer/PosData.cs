@@ -584,21 +584,20 @@ public class PosData
         return Reply(state, new[] { kitchen ? PrintKitchen(state) : PrintBill(state) });
     });
 
-    public ResponseModel OrdersOf(Guid userId)
+    /// <summary>
+    /// The orders of the user's store that pass the filter, newest first.
+    /// </summary>
+    private ResponseModel StoreOrders(Guid userId, Func<OrderState, bool> filter)
     {
         UserModel user = User(userId);
         if (user == null) return Fail("Unknown user");
-        return Ok(orders.Where(o => o.StoreId == user.StoreId).OrderByDescending(o => o.Created)
+        return Ok(orders.Where(o => o.StoreId == user.StoreId && filter(o)).OrderByDescending(o => o.Created)
             .Select(o => { Recalculate(o); return o.Order; }).ToList());
     }
 
-    public ResponseModel CurrentOnline(Guid userId)
-    {
-        UserModel user = User(userId);
-        if (user == null) return Fail("Unknown user");
-        return Ok(orders.Where(o => o.Online && o.IsOpen && o.StoreId == user.StoreId).OrderByDescending(o => o.Created)
-            .Select(o => { Recalculate(o); return o.Order; }).ToList());
-    }
+    public ResponseModel OrdersOf(Guid userId) => StoreOrders(userId, _ => true);
+
+    public ResponseModel CurrentOnline(Guid userId) => StoreOrders(userId, o => o.Online && o.IsOpen);
 
     public ResponseModel Submit(Guid userId, Guid id) => WithOpenOrder(id, state =>
     {
