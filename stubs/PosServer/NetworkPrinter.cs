@@ -7,13 +7,21 @@ namespace PosServer;
 
 public class NetworkPrinter(ServerSettings settings, ILogger<NetworkPrinter> logger) : BackgroundService
 {
+    /// <summary>
+    /// Listens on both loopback addresses, ::1 and 127.0.0.1, as "localhost" may resolve to either.
+    /// </summary>
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
     {
         string folder = Path.Combine(AppContext.BaseDirectory, "prints");
         Directory.CreateDirectory(folder);
-        var listener = new TcpListener(IPAddress.Loopback, settings.NetworkPrinterPort);
-        listener.Start();
         logger.LogInformation("Network printer listening on port {Port}", settings.NetworkPrinterPort);
+        await Task.WhenAll(Serve(IPAddress.Loopback, folder, stoppingToken), Serve(IPAddress.IPv6Loopback, folder, stoppingToken));
+    }
+
+    private async Task Serve(IPAddress address, string folder, CancellationToken stoppingToken)
+    {
+        var listener = new TcpListener(address, settings.NetworkPrinterPort);
+        listener.Start();
         try
         {
             while (!stoppingToken.IsCancellationRequested)

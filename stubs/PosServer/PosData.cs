@@ -171,7 +171,11 @@ public class PosData
     private ResponseModel WithOrder(Guid id, Func<OrderState, ResponseModel> action)
     {
         OrderState state = orders.FirstOrDefault(o => o.Order.Id == id);
-        return state == null ? Fail("Unknown order") : action(state);
+        if (state == null) return Fail("Unknown order");
+        // A refusal still carries the order as it stands, since the POS shows whatever Data holds.
+        ResponseModel response = action(state);
+        if (response.Success == 0) response.Data = Reply(state).Data;
+        return response;
     }
 
     private ResponseModel WithOpenOrder(Guid id, Func<OrderState, ResponseModel> action)
