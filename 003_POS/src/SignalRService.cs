@@ -31,11 +31,13 @@ public class SignalRService
 
     /// <summary>
     /// Failures are logged, not thrown, so a caller cannot tell whether the connection started.
+    /// A connection left from an earlier sign-in is stopped first, so only one ever runs.
     /// </summary>
     public async Task Connect(Guid StoreId)
     {
         try
         {
+            await Disconnect();
             var hubUrl = POS.App.Config?.HubUrl;
             if (string.IsNullOrWhiteSpace(hubUrl))
             {
@@ -120,14 +122,17 @@ public class SignalRService
         catch (Exception ex) { POS.App.LogException("NotificationSound", ex); }
     }
     /// <summary>
-    /// This does nothing if Connect never built a connection.
+    /// This does nothing if no connection is running; a stopped connection is dropped, so the
+    /// next call finds none.
     /// </summary>
     public async Task Disconnect()
     {
         if (_connection != null)
         {
-            await _connection.StopAsync();
-            await _connection.DisposeAsync();
+            var connection = _connection;
+            _connection = null;
+            await connection.StopAsync();
+            await connection.DisposeAsync();
         }
     }
 

@@ -57,8 +57,9 @@ public class VisibilityHelper : ObservableObject
             if (value != showloading)
             {
                 showloading = value;
-                // Dims content to 0.75 while loading shows and restores full opacity when hidden.
-                Opacity = showloading == Visibility.Hidden ? 1 : .75;
+                // Dims content to 0.75 while loading shows; any other value, Hidden or Collapsed,
+                // restores full opacity.
+                Opacity = showloading == Visibility.Visible ? .75 : 1;
                 OnPropertyChanged(nameof(Showloading));
             }
         }

@@ -84,6 +84,8 @@ namespace POS.ViewModels
                     // Local state is cleared before the server call, so the client ends signed out
                     // even if that call fails.
                     EndPoints.ClearCache();
+                    // The hub connection stops too, so a signed-out POS counts no online orders.
+                    await App.SignalRService.Disconnect();
                     if (userId != Guid.Empty)
                     {
                         await EndPoints.UserLogOut(App.Config.Langauge, userId);
