@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json;
 using Api.Models.Tawseel;
 
@@ -43,5 +44,37 @@ public class TawseelEndPointsTests : IDisposable
         Assert.False(success);
         Assert.Equal("InvalidCredential" + Environment.NewLine + "DriverAlreadyExist", result);
         Assert.Equal("NotFound" + Environment.NewLine + Environment.NewLine + "MobileRequired", TawseelEndPoints.GetErrors([2, 1, 11]));
+    }
+
+    [Fact]
+    public void AcceptAndExecute_StampTheUtcTimeInTheIsoCalendar_WhateverTheLocalZoneAndCulture()
+    {
+        server.Respond = _ => (200, """{"status":true,"errorCodes":[],"data":{}}""");
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            Environment.SetEnvironmentVariable("TZ", "Asia/Riyadh");
+            TimeZoneInfo.ClearCachedData();
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+
+            TawseelEndPoints.AcceptOrder("ref-1", out bool accepted);
+            TawseelEndPoints.ExecuteOrder("ref-1", "1", 25.5m, out bool executed);
+
+            Assert.True(accepted && executed);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            CultureInfo.CurrentCulture = culture;
+        }
+        string acceptance = JsonDocument.Parse(server.Requests[0].Body).RootElement.GetProperty("acceptanceDate").GetString();
+        string execution = JsonDocument.Parse(server.Requests[1].Body).RootElement.GetProperty("order").GetProperty("executionTime").GetString();
+        foreach (string stamp in new[] { acceptance, execution })
+        {
+            DateTime sent = DateTime.ParseExact(stamp, "yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
+            Assert.InRange(DateTime.UtcNow - sent, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -310,14 +311,15 @@ public static class TawseelEndPoints
         return GetErrors(result.ErrorCodes);
     }
     /// <summary>
-    /// Sends the local current time with a literal "Z" suffix. On success it returns a boxed true,
-    /// not an Order.
+    /// Sends the current UTC time with a "Z" suffix. On success it returns a boxed true, not an
+    /// Order.
     /// </summary>
     public static object AcceptOrder(string referenceCode, out bool success)
     {
         string url = "Order/accept";
-        // The format string yields, for example, "2024-01-31T14:05:09.123Z".
-        var input = new { credntial = GetCredential(), referenceCode = referenceCode, acceptanceDate = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffZ") };
+        // The format string yields, for example, "2024-01-31T14:05:09.123Z", in the Gregorian
+        // calendar whatever the local culture.
+        var input = new { credntial = GetCredential(), referenceCode = referenceCode, acceptanceDate = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) };
         ResponseModel result = Post<ResponseModel>(url, input).Result;
         success = result.Status;
         if (result.Status)
@@ -342,15 +344,15 @@ public static class TawseelEndPoints
         return GetErrors(result.ErrorCodes);
     }
     /// <summary>
-    /// Execution time is stamped from the local clock at the moment of the call. price is
-    /// serialized as a JSON number.
+    /// Execution time is stamped in UTC at the moment of the call, in the same format as
+    /// acceptanceDate. price is serialized as a JSON number.
     /// </summary>
     public static object ExecuteOrder(string referenceCode, string paymentMethodId, decimal price , out bool success)
     {
         string url = "Order/execute";
         // The fields are nested under "order", unlike accept and reject, which send referenceCode
         // at the top level.
-        var input = new { credntial = GetCredential(), order = new { referenceCode = referenceCode, executionTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), paymentMethodId = paymentMethodId, price = price } };
+        var input = new { credntial = GetCredential(), order = new { referenceCode = referenceCode, executionTime = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture), paymentMethodId = paymentMethodId, price = price } };
         ResponseModel result = Post<ResponseModel>(url, input).Result;
         success = result.Status;
         if (result.Status)
