@@ -67,7 +67,7 @@ public static class Extensions
     }
     public static Guid? GuidTryParse(this string value)
     {
-        return value?.ToString() != "" ? Guid.Parse(value) : null;
+        return Guid.TryParse(value, out Guid id) ? id : null;
     }
     public static string CheckNullable(this string value)
     {
@@ -95,7 +95,7 @@ public static class Extensions
     /// <returns></returns>
     public static DateTime? CheckNullableDateTime(this string value)
     {
-        return value?.ToString().Trim() != "" ? DateTime.Parse(value?.Trim()) : null;
+        return !string.IsNullOrWhiteSpace(value) ? DateTime.Parse(value.Trim()) : null;
     }
     public static int ToIntFormat(this DateTime value)
     {
@@ -148,7 +148,7 @@ public static class Extensions
         string newTrackingNumber = new(Enumerable.Repeat(chars, Length).Select(s => s[Random.Next(s.Length)]).ToArray());
         if (CheckList != null)
         {
-            CheckList.RemoveAll(x => string.IsNullOrEmpty(x));
+            CheckList = CheckList.Where(x => !string.IsNullOrEmpty(x)).ToList();
             while (CheckList.Contains(newTrackingNumber))
             {
                 newTrackingNumber = new(Enumerable.Repeat(chars, Length).Select(s => s[Random.Next(s.Length)]).ToArray());
@@ -251,7 +251,7 @@ public static class Extensions
         List<CultureInfo> cultList = CultureInfo.GetCultures(CultureTypes.SpecificCultures).ToList();
         foreach (CultureInfo info in cultList)
         {
-            RegionInfo reg = new(info.LCID);
+            RegionInfo reg = new(info.Name);
             list.Add(reg.EnglishName);
         }
         return list.Distinct().OrderBy(x => x).ToList();

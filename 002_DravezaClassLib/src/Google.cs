@@ -88,7 +88,7 @@ namespace Draveza.ClassLib
 
         public static DistanceMatrixResponse DistanceMatrixRequest(string source, string destination, string lang = "en")
         {
-            WebRequest webRequest = WebRequest.Create("https://maps.googleapis.com/maps/api/distancematrix/json?origins=" + source + "&destinations=" + destination + "&language=" + lang.ToLower() + "&key=" + Distancekey);
+            WebRequest webRequest = WebRequest.Create("https://maps.googleapis.com/maps/api/distancematrix/json?origins=" + Uri.EscapeDataString(source) + "&destinations=" + Uri.EscapeDataString(destination) + "&language=" + lang.ToLower() + "&key=" + Distancekey);
             using WebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
             using StreamReader streamReader = new(webResponse.GetResponseStream(), Encoding.UTF8);
             return JsonConvert.DeserializeObject<DistanceMatrixResponse>(streamReader.ReadToEnd());

@@ -21,14 +21,15 @@ namespace Draveza.ClassLib
             SendMail.Sender = Sender;
         }
         /// <summary>
-        /// Sends HTML mail over SMTP on port 587 with TLS. Each attachment is a file path. Any
-        /// failure, including unset configuration, returns false without detail.
+        /// Sends HTML mail over SMTP on port 587 with TLS. Each attachment is a file path, and its
+        /// file is released when Send returns. Any failure, including unset configuration, returns
+        /// false without detail.
         /// </summary>
         public static bool Send(string email, string subject, string content, List<string>? attachments = null)
         {
             try
             {
-                var smtpClient = new SmtpClient
+                using var smtpClient = new SmtpClient
                 {
                     Host = Host,
                     Port = 587,
@@ -37,7 +38,7 @@ namespace Draveza.ClassLib
                 };
                 var from = new MailAddress(Email, Sender);
                 var to = new MailAddress(email);
-                var msg = new MailMessage(from, to)
+                using var msg = new MailMessage(from, to)
                 {
                     Subject = subject,
                     Body = content,

@@ -58,8 +58,8 @@ namespace Draveza.ClassLib
             return png.GetGraphic(pixelsPerModule, drawQuietZones: true);
         }
         /// <summary>
-        /// The Bitmap is built from a stream that is disposed on return; the caller owns and must
-        /// dispose the Bitmap.
+        /// The Bitmap keeps its stream for its whole lifetime, as GDI+ needs; the caller owns and
+        /// must dispose the Bitmap.
         /// </summary>
         public static Bitmap GenerateQrCode(string input)
         {
@@ -67,8 +67,7 @@ namespace Draveza.ClassLib
             using QRCodeData qrCodeData = qrGenerator.CreateQrCode(input, QRCodeGenerator.ECCLevel.L);
             var qrCode = new PngByteQRCode(qrCodeData);
             var pngBytes = qrCode.GetGraphic(20);
-            using var stream = new MemoryStream(pngBytes);
-            return new Bitmap(stream);
+            return new Bitmap(new MemoryStream(pngBytes));
         }
     }
 }

@@ -32,12 +32,25 @@ public class ExtensionsTests
         Assert.Null("".GuidTryParse());
         Guid id = Guid.NewGuid();
         Assert.Equal(id, id.ToString().GuidTryParse());
+        Assert.Null(((string)null).GuidTryParse());
+        Assert.Null("not a guid".GuidTryParse());
+        Assert.Null(((string)null).CheckNullableDateTime());
+        Assert.Equal(new DateTime(2024, 1, 31), " 2024-01-31 ".CheckNullableDateTime());
         Assert.Equal("https://example.com/a%20b", "https://example.com/a b".CheckUrl());
         Assert.Null("ftp://example.com".CheckUrl());
         Assert.Null("example.com".CheckUrl());
         Assert.True(Extensions.ValidFileType("scan.PDF"));
         Assert.False(Extensions.ValidFileType("setup.exe"));
         Assert.False(Extensions.ValidFileType(null));
+    }
+
+    [Fact]
+    public void CountryList_NamesEachRegionOnce()
+    {
+        List<string> countries = Extensions.CountryList();
+
+        Assert.Contains("Saudi Arabia", countries);
+        Assert.Equal(countries.Distinct().Count(), countries.Count);
     }
 
     [Theory]
