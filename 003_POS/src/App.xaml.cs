@@ -185,18 +185,19 @@ namespace POS
 
         /// <summary>
         /// SignalR is stopped before the host so that no order callback reaches services that are
-        /// being disposed.
+        /// being disposed. Exit does not wait for an async handler, so each stop is waited for
+        /// here, off the UI thread.
         /// </summary>
-        private async void OnExit(object sender, ExitEventArgs e)
+        private void OnExit(object sender, ExitEventArgs e)
         {
             try
             {
                 if (SignalRService!=null)
-                    await SignalRService.Disconnect();
+                    Task.Run(() => SignalRService.Disconnect()).Wait();
 
                 if (_host != null)
                 {
-                    await _host.StopAsync();
+                    Task.Run(() => _host.StopAsync()).Wait();
                     _host.Dispose();
                     _host = null;
                 }

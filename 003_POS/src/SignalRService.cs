@@ -58,11 +58,8 @@ public class SignalRService
                 })
                 .Build();
 
-            // Start the connection
-
-            await _connection.StartAsync();
-
-            // Register listener
+            // Register listener before the connection starts, so a message pushed right after
+            // the connect is not dropped
             _connection.On<string>("ReceiveMessage", (orderId) =>
             {
                 // SignalR runs handlers off the UI thread, and MenuItems is bound to the UI, so
@@ -95,6 +92,10 @@ public class SignalRService
                     OnlineOrderReceived?.Invoke();
                 });
             });
+
+            // Start the connection
+
+            await _connection.StartAsync();
         }
         catch (Exception ex) { POS.App.LogException("SignalRConnect", ex); }
     }

@@ -5,7 +5,7 @@ using Docnet.Core.Models;
 
 namespace PdfiumPrinter;
 
-public sealed class PdfDocument
+public sealed class PdfDocument : IDisposable
 {
     private PdfDocument(byte[] bytes)
     {
@@ -24,6 +24,13 @@ public sealed class PdfDocument
     /// Each page's size in points (1/72 inch).
     /// </summary>
     public List<SizeF> PageSizes { get; } = new();
+
+    /// <summary>
+    /// Nothing native stays open here: the reader is closed once the page sizes are read.
+    /// </summary>
+    public void Dispose()
+    {
+    }
 
     public static PdfDocument Load(Stream stream)
     {

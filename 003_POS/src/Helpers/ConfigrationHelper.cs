@@ -14,7 +14,7 @@ public static class ConfigrationHelper
     /// </summary>
     public static AppConfig Read()
     {
-        return new ConfigurationBuilder().SetBasePath(AppDomain.CurrentDomain.BaseDirectory).AddJsonFile("appsettings.json", optional: false, reloadOnChange: true).Build().Get<AppConfig>()!;
+        return new ConfigurationBuilder().SetBasePath(AppDomain.CurrentDomain.BaseDirectory).AddJsonFile("appsettings.json", optional: false, reloadOnChange: false).Build().Get<AppConfig>()!;
     }
     public static void Write(AppConfig config)
     {

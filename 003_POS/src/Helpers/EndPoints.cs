@@ -33,14 +33,14 @@ namespace POS.Helpers
         public static void ClearCache() => Cashing.Clear();
         private static async Task<T> GetFromCashing<T>(string url)
         {
-            // A failed or null response is cached as null too. That URL keeps returning the
-            // null-derived result until ClearCache runs. Two concurrent misses may both fetch, and
-            // the last write wins.
+            // Only a response with Data is cached. A failed or null response is fetched again on
+            // the next call, so a passing fault is not kept until ClearCache runs. Two
+            // concurrent misses may both fetch, and the last write wins.
             if (!Cashing.TryGetValue(url, out var responseModel))
             {
                 var response = await HttpHelper.Get<ResponseModel>(url);
                 responseModel = response?.Data;
-                Cashing[url] = responseModel;
+                if (responseModel != null) Cashing[url] = responseModel;
             }
             // The cached value is stored as the raw Data object and converted with
             // Convert.ToString before every read. Each caller therefore gets a fresh deserialised
@@ -115,7 +115,7 @@ namespace POS.Helpers
 
                             try
                             {
-                                var document = PdfiumPrinter.PdfDocument.Load(new MemoryStream(fileBytes));
+                                using var document = PdfiumPrinter.PdfDocument.Load(new MemoryStream(fileBytes));
                                 // Scale maps the PDF's first page width onto the printer's paper
                                 // width. For example, a 600-point page on 300 paper gives scale 2,
                                 // so the page size becomes 300 wide and half the PDF height. Only
@@ -169,8 +169,11 @@ namespace POS.Helpers
                             // emitting. Each strip is centred and printed as its own image
                             // command. Its width is paperWidth × 1.92, so the default 300 gives
                             // 576 dots.
-                            foreach (var strip in Extentions.ImageSplit(System.Drawing.Image.FromStream(Extentions.ConvertPdfToImage(fileBytes, 300)), 512))
-                                imageBytes = ESCPOS_NET.Utilities.ByteSplicer.Combine(imageBytes, emitter.CenterAlign(), emitter.PrintImage(Extentions.ImageToByteArray(strip), true, true, (int)(paperWidth * 1.92m), 1));
+                            using var pageStream = Extentions.ConvertPdfToImage(fileBytes, 300);
+                            using var page = System.Drawing.Image.FromStream(pageStream);
+                            foreach (var strip in Extentions.ImageSplit(page, 512))
+                                using (strip)
+                                    imageBytes = ESCPOS_NET.Utilities.ByteSplicer.Combine(imageBytes, emitter.CenterAlign(), emitter.PrintImage(Extentions.ImageToByteArray(strip), true, true, (int)(paperWidth * 1.92m), 1));
 
                             // The drawer pulse is emitted once, ahead of all copies, so a
                             // multi-copy receipt opens the drawer only once.
@@ -359,12 +362,12 @@ namespace POS.Helpers
         public static async Task<OrderModel> OrderSettle(string Lang, Guid Id, bool Cash) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/Settle?Lang={Lang}&Id={Id}&Cash={Cash}"));
 
         /// <summary>
-        /// The decimals are formatted with the current culture. A comma decimal separator would
-        /// change the value the server receives.
+        /// The decimals are formatted with the invariant culture, so the server always receives a
+        /// period as the decimal separator.
         /// </summary>
-        public static async Task<OrderModel> OrderAddPayment(string Lang, Guid Id, decimal Cash, decimal Visa) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddPayment?Lang={Lang}&Id={Id}&Cash={Cash}&Visa={Visa}"));
+        public static async Task<OrderModel> OrderAddPayment(string Lang, Guid Id, decimal Cash, decimal Visa) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>(FormattableString.Invariant($"Order/AddPayment?Lang={Lang}&Id={Id}&Cash={Cash}&Visa={Visa}")));
 
-        public static async Task<OrderModel> OrderAddJournalEntry(string Lang, Guid OrderId, Guid JournalId, decimal Amount) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"JournalEntry/Add?Lang={Lang}&OrderId={OrderId}&JournalId={JournalId}&Amount={Amount}"));
+        public static async Task<OrderModel> OrderAddJournalEntry(string Lang, Guid OrderId, Guid JournalId, decimal Amount) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>(FormattableString.Invariant($"JournalEntry/Add?Lang={Lang}&OrderId={OrderId}&JournalId={JournalId}&Amount={Amount}")));
 
         /// <summary>
         /// Code is inserted into the query unencoded, so characters such as &amp; or # in a coupon
@@ -372,7 +375,7 @@ namespace POS.Helpers
         /// </summary>
         public static async Task<OrderModel> OrderAddCoupon(string Lang, Guid Id, string Code) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddCoupon?Lang={Lang}&Id={Id}&Code={Code}"));
 
-        public static async Task<OrderModel> OrderAddDiscountPer(string Lang, Guid Id, decimal DiscountPer) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/AddDiscountPer?Lang={Lang}&Id={Id}&DiscountPer={DiscountPer}"));
+        public static async Task<OrderModel> OrderAddDiscountPer(string Lang, Guid Id, decimal DiscountPer) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>(FormattableString.Invariant($"Order/AddDiscountPer?Lang={Lang}&Id={Id}&DiscountPer={DiscountPer}")));
 
         public static async Task<OrderModel> OrderCustomerSettle(string Lang, Guid Id) => Deserialize<OrderModel>(await HttpHelper.Post<ResponseModel>($"Order/CustomerSettle?Lang={Lang}&Id={Id}"));
 

@@ -19,7 +19,14 @@ public partial class LaunchViewModel(INavigationService navigation) : Observable
     public async void OnNavigatedTo(object parameter)
     {
         App.Helper.DisplayMode = SplitViewDisplayMode.Inline;
-        var data = await EndPoints.AuthenticationCheckAppVersion();
+        ResponseModel data;
+        try { data = await EndPoints.AuthenticationCheckAppVersion(); }
+        catch (Exception ex)
+        {
+            App.LogException("CheckAppVersion", ex);
+            App.ShowMessage(App.ConnectionFailedMessage);
+            return;
+        }
         if (data.Success == 1)
         {
             navigation.NavigateTo(typeof(UserViewModel).FullName!, null, true);
@@ -32,6 +39,10 @@ public partial class LaunchViewModel(INavigationService navigation) : Observable
             {
                 var obj = JsonConvert.DeserializeObject<dynamic>(data.Data.ToString());
                 string url = Convert.ToString(obj.url);
+                // The installer is taken only from the API server itself, by the same scheme,
+                // host and port, so a changed answer cannot point the update at another source.
+                if (new Uri(url).GetLeftPart(UriPartial.Authority) != new Uri(App.ApiUrl).GetLeftPart(UriPartial.Authority))
+                    throw new InvalidOperationException("The update address is not on the API server: " + url);
                 string fileName = Path.GetFileName(HttpUtility.UrlDecode(Path.GetFileName(url)));
                 string tempPath = $@"{Environment.GetEnvironmentVariable("USERPROFILE")}\{fileName}";
                 using var httpClient = new HttpClient();

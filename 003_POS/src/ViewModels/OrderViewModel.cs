@@ -21,25 +21,27 @@ namespace POS.ViewModels
     {
 
         // Outcome of a card charge on the device: approved, declined by the card,
-        // or a device/connection fault.
-        private enum MadaResult { Approved, Declined, DeviceError }
+        // a device/connection fault before the request reached it, or no answer
+        // after it did.
+        private enum MadaResult { Approved, Declined, DeviceError, Unconfirmed }
 
         // Runs a sale of the given amount on the card device over its local
-        // websocket and reports whether it was approved, declined, or the device
-        // could not be reached.
+        // websocket and reports whether it was approved, declined, the device
+        // could not be reached, or it gave no answer to the request.
         private static async Task<MadaResult> MadaSale(decimal amount)
         {
-            // The device is sent a SALE request with the amount fixed to two decimals. For
-            // example, 12.5 is sent as "12.50", so the device reads a consistent money format no
-            // matter how many decimals the order total carries.
-            MadaRequest madaObj = new("SALE", "", "", "1", "", amount.ToString("F2"));
+            // The device is sent a SALE request with the amount fixed to two decimals and a period.
+            // For example, 12.5 is sent as "12.50", so the device reads a consistent money format
+            // whatever the decimals of the order total or the culture of the machine.
+            MadaRequest madaObj = new("SALE", "", "", "1", "", amount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
+            bool sent = false;
 
             try
             {
                 using var ws = new ClientWebSocket();
                 // This one token covers the connect, the send and every receive. A device that has
                 // not answered within 120 seconds ends in cancellation and is reported as a device
-                // error, not as a decline.
+                // error or an unconfirmed sale, not as a decline.
                 using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(120));
 
                 // If the connection fails, the request never reached the device, so no card was
@@ -58,6 +60,7 @@ namespace POS.ViewModels
                     WebSocketMessageType.Text,
                     true,
                     cts.Token);
+                sent = true;
 
                 // receive response, collecting every fragment of the message
                 using var ms = new MemoryStream();
@@ -82,22 +85,24 @@ namespace POS.ViewModels
             }
             catch (Exception ex)
             {
-                // Every failure is mapped to DeviceError, including timeout, refused connection
-                // and a fault while sending or receiving. The caller can then tell the cashier to
-                // check the device rather than say the card was declined.
+                // A failure before the request was sent, such as a refused connection, is a
+                // DeviceError: no card was charged. Once the request has gone out, a timeout or a
+                // fault while receiving is Unconfirmed, because the device may have charged the
+                // card. Neither is reported as a decline.
                 App.LogException("MadaSale", ex);
-                // device not connected / not responding — not a card decline
-                return MadaResult.DeviceError;
+                return sent ? MadaResult.Unconfirmed : MadaResult.DeviceError;
             }
         }
 
         // Charges the card before the payment is recorded. A decline is told apart
-        // from a device/connection fault. Only a real approval returns true.
+        // from a device/connection fault and from a sale with no answer. Only a real
+        // approval returns true.
         private static async Task<bool> AuthorizeMada(decimal amount)
         {
-            // The three outcomes get different messages because they mean different things to the
+            // The three failures get different messages because they mean different things to the
             // cashier. A decline means the card should not be retried as-is. A device error means
-            // the device itself needs checking.
+            // the device itself needs checking. An unconfirmed sale must be checked on the device
+            // before any retry, so the card is not charged twice.
             var result = await MadaSale(amount);
             if (result == MadaResult.DeviceError)
             {
@@ -109,9 +114,14 @@ namespace POS.ViewModels
                 // the card declined
                 App.ShowMessage("رفض جهاز مدى العملية ولم يتم الخصم من البطاقة.");
             }
-            // Declined and DeviceError both return false, so callers stop before recording any
-            // payment. The messages above have already been shown, and callers add none of their
-            // own.
+            else if (result == MadaResult.Unconfirmed)
+            {
+                // the request reached the device but no answer came back; the card may be charged
+                App.ShowMessage("وصل الطلب إلى جهاز مدى ولم يصل رده، وقد يكون تم الخصم. تحقّق من شاشة الجهاز أو إيصاله قبل إعادة المحاولة.");
+            }
+            // Declined, DeviceError and Unconfirmed all return false, so callers stop before
+            // recording any payment. The messages above have already been shown, and callers add
+            // none of their own.
             return result == MadaResult.Approved;
         }
 

@@ -32,14 +32,26 @@ namespace POS.ViewModels
         #region Loaded
         /// <summary>
         /// Loads the summary and fills both charts, keeping the loading overlay up until the charts
-        /// are filled.
+        /// are filled or the request has failed.
         /// </summary>
         public async void OnNavigatedTo(object parameter)
         {
             //show loading
             App.Helper.Showloading = Visibility.Visible;
             //HomeSummary
-            HomeSummary = await EndPoints.GetHomeSummary(App.Config.Langauge, App.User.Id, false);
+            try { HomeSummary = await EndPoints.GetHomeSummary(App.Config.Langauge, App.User.Id, false); }
+            catch (Exception ex)
+            {
+                App.LogException("SummaryLoad", ex);
+                App.ShowMessage(App.ConnectionFailedMessage);
+            }
+            // A failed or refused request leaves no summary; a refusal has already shown the
+            // server's message.
+            if (HomeSummary == null)
+            {
+                App.Helper.Showloading = Visibility.Hidden;
+                return;
+            }
 
             //Chart1
             new System.Collections.Generic.List<Chart>() {
@@ -81,8 +93,13 @@ namespace POS.ViewModels
         async Task PrintBtn()
         {
             App.Helper.Showloading = Visibility.Visible;
-            await EndPoints.GetHomeSummary(App.Config.Langauge, App.User.Id, true);
-            App.Helper.Showloading = Visibility.Hidden;
+            try { await EndPoints.GetHomeSummary(App.Config.Langauge, App.User.Id, true); }
+            catch (Exception ex)
+            {
+                App.LogException("SummaryPrint", ex);
+                App.ShowMessage(App.ConnectionFailedMessage);
+            }
+            finally { App.Helper.Showloading = Visibility.Hidden; }
         }
         #endregion
     }
