@@ -1,5 +1,4 @@
 using Api.Models;
-using ClassLib;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using POS.Contracts.ViewModels;
@@ -226,8 +225,7 @@ public class OnlineViewModel : ObservableObject, INavigationAware
         return RunGuarded("OnlineCloseOrder", async () =>
         {
             // OrderClose is always given a zero and an empty string here.
-            t<int, string> t = new t<int, string>(0, "");
-            await EndPoints.OrderClose(App.Config.Langauge, online.Order.Id, t);
+            await EndPoints.OrderClose(App.Config.Langauge, online.Order.Id, new Tuple<int, string>(0, ""));
 
             await ReloadSource();
             // Closing the sheet comes after the reload, so a failed reload leaves the sheet open
