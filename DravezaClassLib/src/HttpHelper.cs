@@ -167,11 +167,11 @@ public static class HttpHelper
         string method = result?.RequestMessage?.Method?.Method ?? "?";
         string url = result?.RequestMessage?.RequestUri?.ToString() ?? "?";
         string body = result?.Content == null ? null : await result.Content.ReadAsStringAsync();
-        string t = body?.TrimStart();
+        string trimmed = body?.TrimStart();
         // Valid JSON always starts with { or [ . Anything else (HTML error
         // page, plain text, empty, BOM+junk) would throw "Invalid JSON" ->
         // log it and return default instead.
-        if (string.IsNullOrEmpty(t) || (t[0] != '{' && t[0] != '['))
+        if (string.IsNullOrEmpty(trimmed) || (trimmed[0] != '{' && trimmed[0] != '['))
         {
             LogBadResponse(method, url, result, body, null);
             return default;

@@ -10,8 +10,8 @@ namespace Draveza.ClassLib
         private readonly List<JsonLocalization> localization = new List<JsonLocalization>();
         public JsonLocalizer()
         {
-            var localization = System.Reflection.Assembly.GetEntryAssembly().Location;
-            var path = Path.GetDirectoryName(localization) + "/Localization/localization.json";
+            var location = System.Reflection.Assembly.GetEntryAssembly().Location;
+            var path = Path.GetDirectoryName(location) + "/Localization/localization.json";
             this.localization = JsonConvert.DeserializeObject<List<JsonLocalization>>(File.ReadAllText(path));
         }
         /// <summary>

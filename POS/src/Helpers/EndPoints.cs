@@ -28,19 +28,19 @@ namespace POS.Helpers
         /// Keys are full request URLs, or "GetMenu:" plus the language for the token path. Entries
         /// never expire; only ClearCache empties them.
         /// </summary>
-        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, object> Cashing = new();
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, object> Cache = new();
 
-        public static void ClearCache() => Cashing.Clear();
-        private static async Task<T> GetFromCashing<T>(string url)
+        public static void ClearCache() => Cache.Clear();
+        private static async Task<T> GetFromCache<T>(string url)
         {
             // Only a response with Data is cached. A failed or null response is fetched again on
             // the next call, so a passing fault is not kept until ClearCache runs. Two
             // concurrent misses may both fetch, and the last write wins.
-            if (!Cashing.TryGetValue(url, out var responseModel))
+            if (!Cache.TryGetValue(url, out var responseModel))
             {
                 var response = await HttpHelper.Get<ResponseModel>(url);
                 responseModel = response?.Data;
-                if (responseModel != null) Cashing[url] = responseModel;
+                if (responseModel != null) Cache[url] = responseModel;
             }
             // The cached value is stored as the raw Data object and converted with
             // Convert.ToString before every read. Each caller therefore gets a fresh deserialised
@@ -275,7 +275,7 @@ namespace POS.Helpers
             if (!string.IsNullOrEmpty(App.UserToken))
             {
                 var cacheKey = "GetMenu:" + Lang;
-                if (!Cashing.TryGetValue(cacheKey, out var cached))
+                if (!Cache.TryGetValue(cacheKey, out var cached))
                 {
                     try
                     {
@@ -291,9 +291,9 @@ namespace POS.Helpers
                         {
                             var model = JsonConvert.DeserializeObject<ResponseModel>(json);
                             // Data is re-serialised to a string before caching, so this cache key
-                            // holds a string. GetFromCashing keys hold the raw object. Both are
+                            // holds a string. GetFromCache keys hold the raw object. Both are
                             // read back through Convert.ToString.
-                            if (model != null) { cached = JsonConvert.SerializeObject(model.Data); Cashing[cacheKey] = cached; }
+                            if (model != null) { cached = JsonConvert.SerializeObject(model.Data); Cache[cacheKey] = cached; }
                         }
                     }
                     catch { }
@@ -302,7 +302,7 @@ namespace POS.Helpers
                 // maps to an empty menu, and the fallback below is not used.
                 if (cached != null) return MapMenu(JsonConvert.DeserializeObject<List<ProductMenuDto>>(Convert.ToString(cached)));
             }
-            return MapMenu(await GetFromCashing<List<ProductMenuDto>>($"Product/GetMenu?Lang={Lang}&UserId={UserId}"));
+            return MapMenu(await GetFromCache<List<ProductMenuDto>>($"Product/GetMenu?Lang={Lang}&UserId={UserId}"));
         }
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace POS.Helpers
         /// This is cached per product Id, so bulk info changed on the server is not seen until
         /// ClearCache.
         /// </summary>
-        public static async Task<BulkProductModel> ProductGetBulkInfo(string Lang, Guid Id) => await GetFromCashing<BulkProductModel>($"Product/GetBulkInfo?Lang={Lang}&Id={Id}");
+        public static async Task<BulkProductModel> ProductGetBulkInfo(string Lang, Guid Id) => await GetFromCache<BulkProductModel>($"Product/GetBulkInfo?Lang={Lang}&Id={Id}");
 
         public static async Task<OrderModel> OrderGetById(string Lang, Guid Id) => Deserialize<OrderModel>(await HttpHelper.Get<ResponseModel>($"Order/GetById?Lang={Lang}&Id={Id}"));
 
@@ -419,7 +419,7 @@ namespace POS.Helpers
 
         public static async Task<AccountModel> AccountAdd(string Lang, Guid UserId, AccountModel account) => Deserialize<AccountModel>(await HttpHelper.Post<ResponseModel>($"Account/Add?Lang={Lang}&UserId={UserId}", account));
 
-        public static async Task<List<DriverModel>> DriverGetAll(string Lang, Guid UserId) => await GetFromCashing<List<DriverModel>>($"Driver/GetAll?Lang={Lang}&UserId={UserId}");
+        public static async Task<List<DriverModel>> DriverGetAll(string Lang, Guid UserId) => await GetFromCache<List<DriverModel>>($"Driver/GetAll?Lang={Lang}&UserId={UserId}");
 
         public static async Task<List<OrderModel>> OrderGetByUserId(string Lang, Guid UserId) => Deserialize<List<OrderModel>>(await HttpHelper.Get<ResponseModel>($"Order/GetByUserId?Lang={Lang}&UserId={UserId}"));
 
@@ -431,6 +431,6 @@ namespace POS.Helpers
 
         public static async Task<Api.Models.HomeSummary.HomeSummaryModel> GetHomeSummary(string Lang, Guid UserId, bool Print) => Deserialize<Api.Models.HomeSummary.HomeSummaryModel>(await HttpHelper.Get<ResponseModel>($"Home/GetHomeSummery?Lang={Lang}&UserId={UserId}&Print={Print}"));
 
-        public static async Task<List<JournalModel>> JournalGetByUserId(string Lang, Guid UserId) => await GetFromCashing<List<JournalModel>>($"Journal/GetAll?Lang={Lang}&UserId={UserId}");
+        public static async Task<List<JournalModel>> JournalGetByUserId(string Lang, Guid UserId) => await GetFromCache<List<JournalModel>>($"Journal/GetAll?Lang={Lang}&UserId={UserId}");
     }
 }

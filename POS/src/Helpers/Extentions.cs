@@ -20,10 +20,10 @@ public static class Extentions
 
         // PDF page size is in points (1/72 inch), so an A4 width of 595 points at 100 dpi gives
         // 826 pixels.
-        int bitmapWeight = (int)(dpi * page.Size.Item1 / 72.0);
+        int bitmapWidth = (int)(dpi * page.Size.Item1 / 72.0);
         int bitmapHeight = (int)(dpi * page.Size.Item2 / 72.0);
 
-        using PdfiumBitmap bitmap = new(bitmapWeight, bitmapHeight, true);
+        using PdfiumBitmap bitmap = new(bitmapWidth, bitmapHeight, true);
         page.Render(bitmap, PageOrientations.Normal, RenderingFlags.LcdText);
         MemoryStream stream = new();
         bitmap.AsBmpStream(dpi, dpi).CopyTo(stream);

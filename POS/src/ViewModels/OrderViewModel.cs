@@ -222,7 +222,7 @@ namespace POS.ViewModels
 
         public ICommand AllChargeNumClickCommand => allChargeNumClickCommand ??= new RelayCommand<object>(o =>
         {
-            AllChargeNumNumBtn();
+            AllChargeNumBtn();
         });
         ICommand allChargeNumClickCommand;
 
@@ -1388,7 +1388,7 @@ namespace POS.ViewModels
             ChargeInput = input;
         }
 
-        private void AllChargeNumNumBtn()
+        private void AllChargeNumBtn()
         {
             // The remaining amount is written without trailing zeros so the box shows, for
             // example, "25" instead of "25.000".
