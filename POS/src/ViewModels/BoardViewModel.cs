@@ -133,7 +133,7 @@ public class BoardViewModel : ObservableObject, INavigationAware
         catch (Exception ex)
         {
             App.LogException("BoardLoad", ex);
-            App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+            App.ShowMessage(App.ConnectionFailedMessage);
         }
         finally { App.Helper.Showloading = Visibility.Hidden; }
     }
@@ -184,7 +184,7 @@ public class BoardViewModel : ObservableObject, INavigationAware
         catch (Exception ex)
         {
             App.LogException("PeriodOpen", ex);
-            App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+            App.ShowMessage(App.ConnectionFailedMessage);
         }
         finally { App.Helper.Showloading = Visibility.Hidden; }
     }
@@ -207,7 +207,7 @@ public class BoardViewModel : ObservableObject, INavigationAware
         catch (Exception ex)
         {
             App.LogException("PeriodClose", ex);
-            App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+            App.ShowMessage(App.ConnectionFailedMessage);
         }
         finally { App.Helper.Showloading = Visibility.Hidden; }
     }

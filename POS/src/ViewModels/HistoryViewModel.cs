@@ -69,7 +69,7 @@ public class HistoryViewModel : ObservableObject, INavigationAware
         catch (Exception ex)
         {
             App.LogException("OrdersLoad", ex);
-            App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+            App.ShowMessage(App.ConnectionFailedMessage);
         }
         finally { App.Helper.Showloading = Visibility.Hidden; }
     }

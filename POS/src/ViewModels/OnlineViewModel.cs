@@ -61,7 +61,7 @@ public class OnlineViewModel : ObservableObject, INavigationAware
         catch (Exception ex)
         {
             App.LogException(source, ex);
-            App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+            App.ShowMessage(App.ConnectionFailedMessage);
         }
         finally
         {
@@ -139,7 +139,7 @@ public class OnlineViewModel : ObservableObject, INavigationAware
             // failure to staff.
             if (ret == null)
             {
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
                 return;
             }
 
@@ -258,14 +258,14 @@ public class OnlineViewModel : ObservableObject, INavigationAware
 
     #region handle
     /// <summary>
-    /// Confirm is shown for every status except 3, including when the order is null.
+    /// Confirm is shown for every status except Submitted, including when the order is null.
     /// </summary>
     private static OnlineModel HandleOrder(OrderModel? order)
     {
         return new OnlineModel
         {
             Order = order,
-            ShowConfirm = order?.Status != 3 ? Visibility.Visible : Visibility.Collapsed
+            ShowConfirm = order?.Status != (int)OrderStatus.Submitted ? Visibility.Visible : Visibility.Collapsed
         };
     }
     #endregion

@@ -168,7 +168,7 @@ namespace POS.ViewModels
                 // Any exception from the action is treated as a server connection problem. Actions
                 // run here must therefore not involve a card charge, because this message would
                 // hide that the customer was already charged.
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
@@ -591,7 +591,7 @@ namespace POS.ViewModels
                 App.LogException("OrderLoad", ex);
                 // Any failure while loading leaves whatever Order, Board and menu state was
                 // reached before the exception.
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
@@ -768,7 +768,7 @@ namespace POS.ViewModels
                 App.LogException("QuickSettle", ex);
                 // This catch only covers the non-device path and unexpected faults. Device and
                 // after-card failures are handled with their own messages and never reach it.
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
@@ -819,7 +819,7 @@ namespace POS.ViewModels
             catch (Exception ex)
             {
                 App.LogException("AddPayment", ex);
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
@@ -1329,7 +1329,7 @@ namespace POS.ViewModels
                 if (response == null)
                 {
                     HandleVisibility();
-                    App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                    App.ShowMessage(App.ConnectionFailedMessage);
                     return;
                 }
 
@@ -1589,7 +1589,7 @@ namespace POS.ViewModels
             catch (Exception ex)
             {
                 App.LogException("JournalSave", ex);
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {

@@ -137,7 +137,7 @@ namespace POS.ViewModels
                     {
                         App.User = null;
                         App.UserToken = null;
-                        App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                        App.ShowMessage(App.ConnectionFailedMessage);
                         return;
                     }
                     // Credentials are stored only after a full login; unticking RememberMe deletes
@@ -175,7 +175,7 @@ namespace POS.ViewModels
                 App.LogException("Login", ex);
                 App.User = null;
                 App.UserToken = null;
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
@@ -215,7 +215,7 @@ namespace POS.ViewModels
             catch (Exception ex)
             {
                 App.LogException("ForgetPassword", ex);
-                App.ShowMessage("تعذّر الاتصال بالسيرفر. تحقّق من اتصال الإنترنت وحاول مرة أخرى.");
+                App.ShowMessage(App.ConnectionFailedMessage);
             }
             finally
             {
