@@ -47,7 +47,7 @@ namespace Draveza.ClassLib
 
             // SafeDivision is used so a pageSize of 0 does not throw here; 25 rows at size 10
             // gives 2.5, rounded up to 3 pages.
-            var pageCount = (double)Extensions.SafeDivision((decimal)result.RowCount, (decimal)pageSize);
+            var pageCount = (double)Extensions.SafeDivision(result.RowCount, pageSize);
             result.PageCount = (int)System.Math.Ceiling(pageCount);
 
             var skip = (page - 1) * pageSize;
@@ -64,7 +64,7 @@ namespace Draveza.ClassLib
             result.PageSize = pageSize;
             result.RowCount = query.Count;
 
-            var pageCount = (double)Extensions.SafeDivision((decimal)result.RowCount, (decimal)pageSize);
+            var pageCount = (double)Extensions.SafeDivision(result.RowCount, pageSize);
             result.PageCount = (int)System.Math.Ceiling(pageCount);
 
             var skip = (page - 1) * pageSize;

@@ -44,8 +44,7 @@ namespace Draveza.ClassLib
                 phone = phone.Replace($"+{countryCode}", "");
             else if (phone.StartsWith($"{countryCode}"))
                 phone = phone.Substring($"{countryCode}".Length);
-            string result = $"+{countryCode}{phone}";
-            return result;
+            return $"+{countryCode}{phone}";
         }
         public static bool ValidPhoneNumber(string number, out PhoneNumber result, string? country = null)
         {

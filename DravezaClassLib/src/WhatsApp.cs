@@ -52,8 +52,7 @@ namespace Draveza.ClassLib
             client.BaseAddress = new Uri(baseaddress);
             HttpResponseMessage response = await client.PostAsync("v1/send", content);
             response.EnsureSuccessStatusCode();
-            string responseString = await response.Content.ReadAsStringAsync();
-            return responseString;
+            return await response.Content.ReadAsStringAsync();
         }
     }
 }

@@ -55,8 +55,7 @@ public static class TawseelEndPoints
             // Any non-2xx status throws here, so service-level failures reach callers only when
             // the HTTP call itself succeeds and Status is false.
             response.EnsureSuccessStatusCode();
-            var resultString = await response.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<T>(resultString);
+            return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
         }
     }
     /// <summary>

@@ -561,10 +561,9 @@ namespace POS.ViewModels
                     }
                 }
 
-                var Menu = await menuTask;
                 // A null menu becomes an empty list, so the category and product queries below
                 // yield nothing instead of throwing.
-                ProductSource = Menu ?? [];
+                ProductSource = await menuTask ?? [];
 
                 Categories.Clear();
                 // One category is taken per distinct CategoryId, using the Category of the first

@@ -38,7 +38,7 @@ namespace POS.ViewModels
         /// </summary>
         public void BuildMenuItems()
         {
-            var items = new ObservableCollection<MenuItem>
+            MenuItems = new ObservableCollection<MenuItem>
             {
                 new() { Label = POS.Properties.Resources.POS, Glyph = "\uE703", TargetPageType = typeof(BoardViewModel) },
                 new() { Label = POS.Properties.Resources.Orders, Glyph = "\uE81E", TargetPageType = typeof(HistoryViewModel), IsEnabled = App.UserPrivilege.Orders },
@@ -46,7 +46,6 @@ namespace POS.ViewModels
                 new() { Label = POS.Properties.Resources.Summary, Glyph = "\uE9D2", TargetPageType = typeof(SummaryViewModel), IsEnabled = App.UserPrivilege.PeriodSummary },
                 new() { Label = POS.Properties.Resources.SignOut, Glyph = "\uF3B1", TargetPageType = typeof(UserViewModel), CommandParameter = true }
             };
-            MenuItems = items;
             // MenuItems has a plain private setter, so the view only picks up the new collection
             // through this notification.
             OnPropertyChanged(nameof(MenuItems));
@@ -87,10 +86,9 @@ namespace POS.ViewModels
 
         private void OnMenuItemInvoked()
         {
-            // Clears the item's badge before leaving for its page. The cast requires every menu
-            // item to be a HamburgerMenuItem.
+            // Clears the item's badge before leaving for its page.
             SelectedMenuItem.NotificationCount = "0";
-            NavigateTo(((HamburgerMenuItem)SelectedMenuItem).TargetPageType);
+            NavigateTo(SelectedMenuItem.TargetPageType);
         }
 
         private void NavigateTo(Type targetViewModel)
@@ -105,7 +103,7 @@ namespace POS.ViewModels
         {
             // Matches on the full type name, the same key given to NavigateTo and PageService.
             // Pages with no menu item keep the current selection.
-            var selectedItem = MenuItems.OfType<MenuItem>().FirstOrDefault(i => viewModelName == ((HamburgerMenuItem)i).TargetPageType?.FullName);
+            var selectedItem = MenuItems.FirstOrDefault(i => viewModelName == i.TargetPageType?.FullName);
             if (selectedItem != null)
             {
                 SelectedMenuItem = selectedItem;

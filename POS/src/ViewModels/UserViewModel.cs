@@ -163,7 +163,7 @@ namespace POS.ViewModels
                         try { await EndPoints.ProductGetByUserId(App.Config.Langauge, App.User.Id); } catch { }
                     });
 
-                    ((ShellViewModel)((FrameworkElement)Application.Current.MainWindow).DataContext).BuildMenuItems();
+                    ((ShellViewModel)Application.Current.MainWindow.DataContext).BuildMenuItems();
                     // The menu was rebuilt just above with this user's privileges before the board
                     // opens. That cast requires the main window's DataContext to be the
                     // ShellViewModel.
@@ -232,8 +232,7 @@ namespace POS.ViewModels
         {
             // Compared in lower case, so "EN" counts as English. Any value other than "en"
             // switches to English.
-            string langu = App.Config.Langauge.ToLower();
-            App.Config.Langauge = langu == "en" ? "ar" : "en";
+            App.Config.Langauge = App.Config.Langauge.ToLower() == "en" ? "ar" : "en";
             // Saved before the relaunch so the new process starts with the chosen language.
             ConfigrationHelper.Write(App.Config);
 
