@@ -71,7 +71,7 @@ public static class Extensions
     }
     public static string CheckNullable(this string value)
     {
-        return value?.ToString().Trim() != "" ? (value?.Trim()) : null;
+        return value?.Trim() != "" ? (value?.Trim()) : null;
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ namespace Draveza.ClassLib
                         click_action = title == "Sample Driver" ? "com.sample.driver" : null,
                         sound = title == "Sample POS" ? "49563.mp3" : "default"
                     }
-                }).ToString();
+                });
 
                 byte[] byteArray = Encoding.UTF8.GetBytes(sbd);
                 tRequest.ContentLength = byteArray.Length;

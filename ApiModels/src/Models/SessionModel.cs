@@ -27,8 +27,7 @@ namespace Api.Models.Models
         {
             get
             {
-                var result = "غير متوفر";
-                return result;
+                return "غير متوفر";
             }
         }
     }
